@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class AdMobAndroidAdapter : MonoBehaviour {
+
+    public string adMobPubliserId;
+	
+	void Start () {
+		 
+		AdMobAndroid.init( adMobPubliserId );
+        float budderPixel = AdMobAndroid.getScreenDensity();
+
+        
+        if (isTablet())
+        {
+            // Centres the banner: half its 300 width, scaled by screen density, is taken from the
+            // screen midpoint.
+            AdMobAndroid.createBanner(AdMobAndroidAd.tablet300x250, Screen.width / 2 - 150 * budderPixel, 0);
+            
+        }
+        else
+        {
+            AdMobAndroid.createBanner(AdMobAndroidAd.phone320x50, Screen.width / 2 - 160 * budderPixel, 0);
+            
+        }
+    }
+    private bool isTablet()
+    {
+        // 1000 pixels on either side counts as a tablet, in either orientation.
+        if (Screen.width >= 1000 || Screen.height >= 1000)
+        {
+            return true;
+        }
+
+        return false;
+    }
+}
