@@ -280,6 +280,7 @@ public class BinGame_Script : BaseGameScript
 	public override void UpdateLogic ()
 	{
 		base.UpdateLogic();
+		stateMachine.Update(Time.deltaTime);
 		
 		if(m_bInProgress == true)
 		{

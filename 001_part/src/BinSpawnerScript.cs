@@ -52,6 +52,7 @@ public class BinSpawnerScript : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		stateMachine.Update(Time.deltaTime);
 	}
 	
 	void createBin(){

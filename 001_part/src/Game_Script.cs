@@ -340,6 +340,7 @@ public class Game_Script : BaseGameScript
 	override public void UpdateLogic()
 	{
 		base.UpdateLogic();
+		stateMachine.Update(Time.deltaTime);
 
 		if (m_bInProgress)
 		{

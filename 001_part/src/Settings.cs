@@ -19,7 +19,7 @@ public class Settings {
         Beginner = 0,
         Amateur,
         Pro,
-        MELTANIAStar
+        NBAStar
     }
 
     public enum Courts
