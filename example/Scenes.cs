@@ -85,9 +85,12 @@ public static class Scenes
 		return manager;
 	}
 
+	// A panel's event handlers are made as the editor makes them.
 	static FrontEndPanel Panel(FrontEndPanelManager manager, string name)
 	{
-		return Make(name, manager.transform, Vector3.zero).AddComponent<FrontEndPanel>();
+		FrontEndPanel panel = Make(name, manager.transform, Vector3.zero).AddComponent<FrontEndPanel>();
+		panel.addEventHandlers();
+		return panel;
 	}
 
 	// A button in the panel's column, slot 0 at the top, in front of the panel's own box. Its
