@@ -40,6 +40,7 @@ public class FacebookWrapper : MonoBehaviour
 
 	public FacebookScores getFriendScores()
 	{
+		Debug.Log("Facebook: friends' scores asked for");
 		return new FacebookScores();
 	}
 }
