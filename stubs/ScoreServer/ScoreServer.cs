@@ -1,6 +1,6 @@
 // Stand-in for the game's online score server (a server of the game's makers, not rebuilt here):
 // an HTTP listener on a loopback port that keeps each game's boards in memory. It answers the
-// requests that HiScoreData makes:
+// requests that HiScoreData makes, logging each record it stores:
 //   post?game=&board=&name=&score0=&score1=&score2=&score3=&data=&device=   stores a record
 //   scores?game=&board=&first=&count=[&profile=&device=]                    a page of the board
 // A page is a line "total first profile", then a line per record: name, score0, score1, score2,
@@ -97,6 +97,7 @@ public class ScoreServer : IDisposable
 			score3 = Number(query, "score3"),
 			data = Number(query, "data"),
 		};
+		Console.WriteLine("Score server: " + query["board"] + " " + string.Join(" ", record.name, record.score0, record.score1, record.score2, record.score3, record.data));
 		List<Record> board = Board(query);
 		// After every record that scored as much, so earlier scores keep their rank on a tie.
 		int rank = board.FindIndex(r => r.score0 < record.score0);

@@ -210,6 +210,6 @@ namespace UnityEngine
 
 		// The maximum is excluded for whole numbers and included for floats, as in Unity.
 		public static int Range(int min, int max) { return max <= min ? min : s_Random.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)s_Random.NextDouble() * (max - min); }
+		public static float Range(float min, float max) { return min + (float)(s_Random.Next() / (double)(int.MaxValue - 1)) * (max - min); }
 	}
 }
