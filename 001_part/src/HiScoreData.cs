@@ -60,7 +60,7 @@ public class HiScoreData
 	/// </summary>
 	public static HiScoreData[] parseScores(WWW www)
 	{
-		if (www == null || www.error != null)
+		if (www.error != null)
 		{
 			return null;
 		}

@@ -30,6 +30,7 @@ public class BaseAnim : ScriptableObject
 	{
 		m_fTime = 0.0f ;
 	   	m_bFirstFrame = true ;
+		m_bLastFrame = false ;
 		m_fInterp = 0.0f ;
 	}
 	
