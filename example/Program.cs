@@ -118,7 +118,8 @@ public static class Player
 			}
 			Vector3 p = camera.WorldToScreenPoint(target.transform.position);
 			RaycastHit hit;
-			if (p.z > 0 && Physics.Raycast(camera.ScreenPointToRay(p), out hit, 1000f) && hit.collider.gameObject == target)
+			bool onScreen = p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
+			if (p.z > 0 && onScreen && Physics.Raycast(camera.ScreenPointToRay(p), out hit, 1000f) && hit.collider.gameObject == target)
 			{
 				return p;
 			}

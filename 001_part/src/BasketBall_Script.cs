@@ -73,7 +73,6 @@ public class BasketBall_Script : Entity
 	
 	void Start()
 	{
-		reset();
 	}
 	
 	void FixedUpdate()
