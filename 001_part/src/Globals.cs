@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Game-wide switches, and the licence state that the trial's checks read.
 /// </summary>

@@ -248,7 +248,6 @@ namespace UnityEngine
 		public Vector3 angularVelocity;
 		public bool isKinematic;
 		public bool useGravity = true;
-		public float mass = 1f;
 
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
@@ -269,13 +268,9 @@ namespace UnityEngine
 			}
 		}
 
-		// Forces act over one fixed step; impulses and forces are shared out by mass.
-		Vector3 Change(Vector3 v, ForceMode mode)
+		// Forces act over one fixed step, on a mass of 1.
+		static Vector3 Change(Vector3 v, ForceMode mode)
 		{
-			if (mode == ForceMode.Force || mode == ForceMode.Impulse)
-			{
-				v = v / mass;
-			}
 			return mode == ForceMode.Force || mode == ForceMode.Acceleration ? v * Scene.FixedDeltaTime : v;
 		}
 	}
@@ -283,8 +278,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public float distance;
-		public Vector3 point;
 	}
 
 	public class Collision
@@ -309,7 +302,7 @@ namespace UnityEngine
 				if (d >= 0 && d <= nearest)
 				{
 					nearest = d;
-					hitInfo = new RaycastHit { collider = box, distance = d, point = ray.GetPoint(d) };
+					hitInfo = new RaycastHit { collider = box };
 				}
 			}
 			return hitInfo.collider != null;

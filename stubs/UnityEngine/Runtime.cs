@@ -61,8 +61,6 @@ namespace UnityEngine
 	{
 		internal static bool s_Quit;
 
-		public static string loadedLevelName { get { return Scene.s_Level; } }
-
 		// Takes effect at the end of the frame.
 		public static void LoadLevel(string name) { Scene.s_PendingLevel = name; }
 
@@ -138,13 +136,11 @@ namespace UnityEngine
 	{
 		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
-		public readonly string url;
 		public string text = string.Empty;
 		public string error;
 
 		public WWW(string url)
 		{
-			this.url = url;
 			try
 			{
 				HttpResponseMessage response = s_Client.GetAsync(url).GetAwaiter().GetResult();
