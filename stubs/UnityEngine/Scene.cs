@@ -210,24 +210,12 @@ namespace UnityEngine
 			{
 				s_FixedTime -= FixedDeltaTime;
 				s_InFixedUpdate = true;
-				foreach (MonoBehaviour script in Scripts())
-				{
-					if (Runs(script) && script.enabled && script.m_Started)
-					{
-						Call(script, "FixedUpdate");
-					}
-				}
+				CallStarted("FixedUpdate");
 				s_InFixedUpdate = false;
 				Physics.Step(FixedDeltaTime);
 			}
 
-			foreach (MonoBehaviour script in Scripts())
-			{
-				if (Runs(script) && script.enabled && script.m_Started)
-				{
-					Call(script, "Update");
-				}
-			}
+			CallStarted("Update");
 
 			ResumeWaiting(false);
 			ResumeWaiting(true);
@@ -244,6 +232,18 @@ namespace UnityEngine
 				string level = s_PendingLevel;
 				s_PendingLevel = null;
 				Load(level);
+			}
+		}
+
+		// Calls the method on every enabled script that runs and has started.
+		static void CallStarted(string methodName)
+		{
+			foreach (MonoBehaviour script in Scripts())
+			{
+				if (Runs(script) && script.enabled && script.m_Started)
+				{
+					Call(script, methodName);
+				}
 			}
 		}
 
