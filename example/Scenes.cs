@@ -139,6 +139,7 @@ public static class Scenes
 		FrontEndPanelManager manager = Menus(root);
 		FrontEndScript frontEnd = root.AddComponent<FrontEndScript>();
 		root.AddComponent<AdvertsScript>().adMobPubliserId = "publisher";
+		root.AddComponent<OnLineScoresScript>();
 
 		LogoPanel(manager);
 
