@@ -168,6 +168,17 @@ public class FrontEndTests : Play
 		Screen.height = 1280;
 		Load("FrontEnd Scene");
 		Assert.Contains("Ads: banner IAB_MRECT at (250, 1030)", TakeLog());
+
+		// A full-HD phone at three pixels a point gets the phone banners.
+		Screen.width = 1080;
+		Screen.height = 1920;
+		AdMobAndroid.screenDensity = 3;
+		Load("FrontEnd Scene");
+		Load("Indoor Scene");
+		AdMobAndroid.screenDensity = 1;
+		string phone = TakeLog();
+		Assert.Contains("Ads: banner BANNER at (60, 1770)", phone);
+		Assert.Contains("Ads: banner phone320x50 at (60, 0)", phone);
 	}
 
 	[Fact]

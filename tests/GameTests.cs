@@ -6,7 +6,7 @@ using Xunit;
 
 public class GameTests : Play
 {
-	// Reports each judged crossing, standing in for the game a ball tells.
+	// Reports each judged crossing and finished shot, standing in for the game a ball tells.
 	class Judge : BaseGameScript
 	{
 		public string calls = string.Empty;
@@ -14,6 +14,12 @@ public class GameTests : Play
 		public override void updateScore(bool bScore, BasketBall_Script ball)
 		{
 			calls += bScore ? "hit " : "miss ";
+		}
+
+		public override bool HandleMessage(Message msg)
+		{
+			calls += msg.m_Hash == Messages.Finished ? "finished " : string.Empty;
+			return true;
 		}
 	}
 
@@ -170,6 +176,11 @@ public class GameTests : Play
 		Assert.Equal(score - 100, game.getTotalScore());
 		Run("wait 4");
 		Assert.Equal(2, Host.objects.Count(go => go.active && go.GetComponent<BinScript>() != null));
+		// A bin with no fire effect to sound its fuse still goes off.
+		foreach (GameObject go in Host.objects.Where(go => go.active && go.GetComponent<BinScript>() != null))
+		{
+			go.GetComponent<BinScript>().fireEffect = null;
+		}
 		TakeLog();
 		Run("wait 7");
 		Assert.Contains("Detonator: explosion at", TakeLog());
@@ -196,6 +207,8 @@ public class GameTests : Play
 			Run("throw 0.3", "wait 1.2");
 		}
 		Assert.Equal(24, game.getShotsTaken());
+		// The round ends even with no count-down display to say so.
+		game.countDown = null;
 		Run("throw 0.3", "wait 5");
 		Assert.Equal("Scores Scene", Host.scene);
 		Assert.Equal(25, ScoreMenusScript.displayScore.ShotsTaken);
@@ -300,6 +313,20 @@ public class GameTests : Play
 			Assert.Equal(speeds[i], ball.rigidbody.velocity.magnitude, 3);
 			Run("wait 1.2");
 		}
+		// A court throw heads for the point 6.5 units ahead of the camera under the release.
+		BasketBall_Script aimed = Ball();
+		Vector3 from = aimed.transform.position;
+		Player.Throw(0.75f, 0.3f);
+		Vector3 to = aimed.mainCamera.ScreenToWorldPoint(new Vector3(Screen.width * 0.3f, Screen.height * 0.1f + 0.75f * aimed.MaxStrokeLength, 6.5f)) - from;
+		Vector3 v = aimed.rigidbody.velocity;
+		Assert.Equal(0, (to.x * v.z - to.z * v.x) / Mathf.Sqrt((to.x * to.x + to.z * to.z) * (v.x * v.x + v.z * v.z)), 3);
+		// A ball that comes to rest above the floor ends its shot after a second.
+		Judge judge = new GameObject("Judge").AddComponent<Judge>();
+		aimed.MainGameScript = judge;
+		aimed.rigidbody.useGravity = false;
+		aimed.rigidbody.velocity = Vector3.zero;
+		Run("wait 1.2");
+		Assert.Equal("finished ", judge.calls);
 		BasketBall_Script held = Ball();
 		TakeLog();
 		Host.SetMouse(new Vector3(240, 80, 0), true);
@@ -309,7 +336,7 @@ public class GameTests : Play
 		Host.SetMouse(new Vector3(240, 455, 0), false);
 		Player.Frames(5);
 		Assert.True(held.rigidbody.isKinematic);
-		Assert.Equal(3, game.getShotsTaken());
+		Assert.Equal(4, game.getShotsTaken());
 		Assert.DoesNotContain("Sound: throw", TakeLog());
 	}
 
@@ -395,7 +422,12 @@ public class GameTests : Play
 		Player.Frames(20);
 		Assert.False(bin.gameObject.active);
 		Run("wait 1");
+		// A bin with no fire effect, tilted past the disarm angle, is marked flat on a later frame.
 		BinScript next = Get<BinScript>("Bin");
+		next.fireEffect = null;
+		next.transform.rotation = Quaternion.AngleAxis(70, new Vector3(1, 0, 0)) * next.transform.rotation;
+		Player.Frames(2);
+		Assert.Equal(score + (int)(next.getTimer() * 1000), game.getTotalScore());
 		Run("knock Bin");
 		Assert.True(next.getIsFlat());
 		Assert.False(next.gameObject.active);

@@ -32,6 +32,8 @@ public class KitTests : Play
 		turn.To = Quaternion.Euler(0, 0, 90);
 		ColorAnim tint = Anim<ColorAnim>(enter, FrontEndTransition.AnimTypes.ColorAnim);
 		tint.To = Color.red;
+		ScaleAnim grow = Anim<ScaleAnim>(enter, FrontEndTransition.AnimTypes.ScaleAnim);
+		grow.To = new Vector3(2, 2, 2);
 		panel.TransitionAnims[(int)FrontEndPanel_old.TransitionAnimType.EnterForwards] = enter;
 
 		panel.runTransition(FrontEndPanel_old.TransitionAnimType.EnterForwards);
@@ -49,6 +51,7 @@ public class KitTests : Play
 		Assert.Equal(0f, Quaternion.Angle(turn.To, go.transform.rotation), 1);
 		Assert.Equal(0.5f, face.sharedMaterial.color.r, 3);
 		Assert.Equal(0f, face.sharedMaterial.color.g, 3);
+		Assert.Equal(new Vector3(2, 2, 2), go.transform.localScale);
 
 		panel.setTransition(FrontEndPanel_old.TransitionAnimType.EnterForwards, 0.5f);
 		Player.Frames(1);
@@ -63,12 +66,16 @@ public class KitTests : Play
 		Assert.False(panel.isTransitionFinished());
 		Player.Frames(1);
 		Assert.Equal(5f, go.transform.position.x, 3);
+
+		// A transition with no animations copies as an empty one.
+		Assert.NotNull(((FrontEndTransition)ScriptableObject.CreateInstance(typeof(FrontEndTransition))).Copy());
 	}
 
 	[Fact]
 	public void PlaneMeshBuildsQuadFromSizeOrTexturePixels()
 	{
 		PlaneMesh plane = new GameObject("Plane").AddComponent<PlaneMesh>();
+		BoxCollider box = plane.gameObject.AddComponent<BoxCollider>();
 		plane.Width = 2;
 		plane.Height = 1;
 		Camera camera = new GameObject("Gui").AddComponent<Camera>();
@@ -85,6 +92,8 @@ public class KitTests : Play
 		Assert.Equal(new Vector3(1, -0.5f, 0), mesh.vertices[2]);
 		Assert.Equal(new[] { 0, 2, 1, 0, 3, 2 }, mesh.triangles);
 		Assert.Equal(new Vector3(2, 1, 0), mesh.bounds.size);
+		// A box collider grows to hold the quad.
+		Assert.Equal(new Vector3(2, 1, 1), box.size);
 
 		// 2 * 5 * 240 / 800 = 3 units wide, 2 * 5 * 160 / 800 = 2 high.
 		Assert.Equal(3f, pixels.actualWidth, 4);

@@ -4,6 +4,17 @@ using Xunit;
 
 public class PanelTests : Play
 {
+	// Counts the presses of a button named Inner that reach its panel.
+	class Clicks : MonoBehaviour
+	{
+		public int count;
+
+		void OnInner(FrontEndItem item)
+		{
+			count++;
+		}
+	}
+
 	static void Back()
 	{
 		Menus.goBack();
@@ -34,6 +45,42 @@ public class PanelTests : Play
 		Menus.resetHistory();
 		Back();
 		Assert.Equal("OptionsMenu", Panel);
+
+		// The history grows past its first hundred steps.
+		for (int i = 0; i <= 100; i++)
+		{
+			Open(i % 2 == 0 ? "MainMenu" : "OptionsMenu");
+		}
+		Back();
+		Assert.Equal("OptionsMenu", Panel);
+	}
+
+	[Fact]
+	public void ButtonNestedInAButtonFiresOncePerPress()
+	{
+		FrontEndPanelManager manager = new GameObject("NestedMenus").AddComponent<FrontEndPanelManager>();
+		manager.transform.position = new Vector3(-1000, 0, 0);
+		Camera camera = new GameObject("NestedCamera").AddComponent<Camera>();
+		camera.transform.position = new Vector3(-1000, 0, -10);
+		camera.isOrthoGraphic = true;
+		manager.panelCameras = new Camera[] { camera };
+		FrontEndPanel panel = new GameObject("NestedPanel").AddComponent<FrontEndPanel>();
+		panel.transform.parent = manager.transform;
+		panel.transform.localPosition = Vector3.zero;
+		panel.addEventHandlers();
+		Clicks clicks = panel.gameObject.AddComponent<Clicks>();
+		Transform parent = panel.transform;
+		foreach (string name in new[] { "Outer", "Inner" })
+		{
+			FrontEndButton button = new GameObject(name).AddComponent<FrontEndButton>();
+			button.transform.parent = parent;
+			button.transform.localPosition = new Vector3(0, 0, -1);
+			parent = button.transform;
+		}
+		manager.getPanels();
+		Player.Frames(2);
+		Player.Tap("Inner");
+		Assert.Equal(1, clicks.count);
 	}
 
 	[Fact]

@@ -116,8 +116,8 @@ public class AdvertsScript : MonoBehaviour
 	
 	bool isTablet()
 	{
-		// Any screen side of 1000 pixels or more counts as a tablet.
-		if(Screen.width >=1000 || Screen.height >= 1000)
+		// A shorter side of 600 density-independent pixels or more counts as a tablet.
+		if(Mathf.Min(Screen.width, Screen.height) >= 600 * AdMobAndroid.getScreenDensity())
 		{
 			return true;
 		}

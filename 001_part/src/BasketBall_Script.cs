@@ -547,7 +547,7 @@ public class BasketBall_Script : Entity
 			}
 			else
 			{
-				entity.BinGameThrow();
+				entity.NormalThrow();
 			}
 			
 			entity.MainGameScript.SendMessage(Messages.BallThrown);
@@ -565,7 +565,7 @@ public class BasketBall_Script : Entity
 			}
 			else
 			{
-				entity.m_fShotTime += Time.deltaTime/1000.0f;
+				entity.m_fShotTime += Time.deltaTime;
 			}
 		}
 		public override void Exit(BasketBall_Script entity)

@@ -70,7 +70,7 @@ public class BinScript : Entity
 					}
 				}
 			}
-			else if(m_bArmed && m_fTimer < 0.0f && m_bExploded == false)
+			if(m_bArmed && m_fTimer < 0.0f && m_bExploded == false)
 			{
 				m_bExploded = true;
 				SendMessage(binSpawner,Messages.BinExploded);
@@ -99,7 +99,10 @@ public class BinScript : Entity
 				{
 				
 					m_bArmed = false;
-					fireEffect.SetActiveRecursively(false);
+					if(fireEffect != null)
+					{
+						fireEffect.SetActiveRecursively(false);
+					}
 					
 					SendMessage(binSpawner,Messages.BinDiffused);
 					
@@ -114,6 +117,11 @@ public class BinScript : Entity
 					m_bIsFlat = true;
 				}
 			}	
+		}
+		else if((transform.rotation * Vector3.forward).y <= 0.001f)
+		{
+			// A bin disarmed on an earlier frame is marked flat once it lies down.
+			m_bIsFlat = true;
 		}
 		
 		

@@ -521,6 +521,7 @@ public class Game_Script : BaseGameScript
 			{
 				iAdditional += 500;
 			}
+			m_CurrentRun.addScore(iAdditional);
 
 			// scale up the score
 			int score = (iAdditional * m_ScoreMultiplier);
@@ -1153,9 +1154,9 @@ public class Game_Script : BaseGameScript
 					if (entity.countDown != null)
 					{
 						entity.countDown.setText("FINISHED!");
-
-						entity.stateMachine.ChangeState (EndOfGame);
 					}
+
+					entity.stateMachine.ChangeState (EndOfGame);
 				}
 			}
 			else

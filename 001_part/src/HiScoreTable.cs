@@ -123,7 +123,7 @@ public class HiScoreTable : MonoBehaviour {
             {
                 tableIcon.renderer.material = onlineMaterial;
             }
-            if (displayScores == DisplayScores.Friends && onlineMaterial != null)
+            if (displayScores == DisplayScores.Friends && friendsMaterial != null)
             {
                 tableIcon.renderer.material = friendsMaterial;
             }
@@ -131,10 +131,10 @@ public class HiScoreTable : MonoBehaviour {
         if (tableTitle != null)
         {
             tableTitle.scoreName.text = displayScores.ToString();
+            // Traditional shows a time column, headed "S"; the other modes show a percentage.
+            if (Settings.GameType == Settings.GameTypes.Traditional) { tableTitle.scorePerc.text = "S"; }
+            else { tableTitle.scorePerc.text = "%"; }
         }
-        // Traditional shows a time column, headed "S"; the other modes show a percentage.
-        if (Settings.GameType == Settings.GameTypes.Traditional) { tableTitle.scorePerc.text = "S"; }
-        else { tableTitle.scorePerc.text = "%"; }
 	}
 
     /// <summary>
@@ -269,11 +269,11 @@ public class HiScoreTable : MonoBehaviour {
 
     IEnumerator getOnLineScores(bool bJumpToProfile)
     {
-        // The table is cleared and a frame passes before the busy flag is set.
+        // The busy flag is set at once, then the table is cleared and a frame passes.
+        bGettingScores = true;
         clearTable();
         yield return new WaitForEndOfFrame();
 
-        bGettingScores = true;
         yield return new WaitForEndOfFrame();
 
         WWW www = null;

@@ -55,7 +55,6 @@ public class HiScoresMenuScript : MonoBehaviour
     {
         if (gameModeText != null)
         {
-            // Marathon has no case here, so the label keeps its previous text.
             switch (Settings.GameType)
             {
                 case Settings.GameTypes.Arcade:
@@ -66,6 +65,11 @@ public class HiScoresMenuScript : MonoBehaviour
                 case Settings.GameTypes.Traditional:
                     {
                         gameModeText.text = "25 Shots";
+                        break;
+                    }
+                case Settings.GameTypes.Marathon:
+                    {
+                        gameModeText.text = "Marathon";
                         break;
                     }
                 case Settings.GameTypes.BinChallenge:

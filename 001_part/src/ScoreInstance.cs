@@ -25,9 +25,6 @@ public class ScoreInstance {
         this.SkillLevel = skillLevel;
     }
 
-    /// <summary>
-    /// TimeTaken is not copied by setData, so a copy keeps its default of zero.
-    /// </summary>
     public ScoreInstance(ScoreInstance inst)
     {
         this.setData(inst);
@@ -48,6 +45,7 @@ public class ScoreInstance {
         this.ShotsTaken = inst.ShotsTaken;
         this.HoopsScored = inst.HoopsScored;
         this.SkillLevel = inst.SkillLevel;
+        this.TimeTaken = inst.TimeTaken;
     }
 
     /// <summary>

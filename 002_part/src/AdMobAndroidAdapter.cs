@@ -25,8 +25,9 @@ public class AdMobAndroidAdapter : MonoBehaviour {
     }
     private bool isTablet()
     {
-        // 1000 pixels on either side counts as a tablet, in either orientation.
-        if (Screen.width >= 1000 || Screen.height >= 1000)
+        // A shorter side of 600 density-independent pixels or more counts as a tablet, in either
+        // orientation.
+        if (Mathf.Min(Screen.width, Screen.height) >= 600 * AdMobAndroid.getScreenDensity())
         {
             return true;
         }

@@ -64,8 +64,9 @@ public class FrontEndButton : FrontEndItem {
 
     }
 
-    void start()
+    new void Start()
     {
+        base.Start();
         if(upMaterial != null && textureItem != null)
         {
             textureItem.setMaterial(upMaterial);

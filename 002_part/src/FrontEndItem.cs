@@ -19,7 +19,7 @@ public class FrontEndItem : MonoBehaviour
 		addEventHandlers();
 	}	
 	
-	void Start() 
+	protected void Start() 
 	{
 		// Walks up from the parent, so an item never picks itself as its panel; the nearest
 		// FrontEndPanel ancestor wins.
@@ -73,7 +73,16 @@ public class FrontEndItem : MonoBehaviour
 				if (c is FrontEndItem && c != this)
 				{
 					FrontEndItem item = c as FrontEndItem;
-					activeItem = item.Update(ray, activeItem, hitObject);
+					// Only the nearest item above a descendant updates it, so each item runs once.
+					Transform p = item.transform.parent;
+					while (p != null && p.GetComponent(typeof(FrontEndItem)) == null)
+					{
+						p = p.parent;
+					}
+					if (p == transform)
+					{
+						activeItem = item.Update(ray, activeItem, hitObject);
+					}
 				}
 			}
 		}	

@@ -25,7 +25,8 @@ public class FrontEndPanelManager : MonoBehaviour
 	
 	private int				m_CurrentIndex = 0;
 	/// <summary>
-	/// History holds up to 100 forward steps; goBack moves the index back and reuses the entries.
+	/// History starts with room for 100 forward steps and doubles when full; goBack moves the index
+	/// back and reuses the entries.
 	/// </summary>
 	private FrontEndPanel[]	m_History = new FrontEndPanel[100];
 	
@@ -148,7 +149,12 @@ public class FrontEndPanelManager : MonoBehaviour
 	public bool gotoPanel(FrontEndPanel panel) 
 	{
 		// GoingToPanel, not ActivePanel, is the panel being left, so navigating mid-transition
-		// still leaves the right panel.
+		// still leaves the right panel; one still leaving from before is hidden now.
+		if (LeavingPanel != null && LeavingPanel != GoingToPanel && LeavingPanel != panel && LeavingPanel.gameObject.active)
+		{
+			LeavingPanel.SendMessage("OnOutroComplete", SendMessageOptions.DontRequireReceiver);
+			LeavingPanel.gameObject.SetActiveRecursively(false);
+		}
 		LeavingPanel = GoingToPanel; //The leaving panel is the one we were just on!
 		if (LeavingPanel != null)
 		{
@@ -156,6 +162,10 @@ public class FrontEndPanelManager : MonoBehaviour
 			LeavingPanel.SendMessage("OnExitPanel", SendMessageOptions.DontRequireReceiver);
 
 			//only store panels in history when running forward...
+			if (m_CurrentIndex == m_History.Length)
+			{
+				System.Array.Resize(ref m_History, m_History.Length * 2);
+			}
 			m_History[m_CurrentIndex] = LeavingPanel;
 			++m_CurrentIndex;
 		}
@@ -196,7 +206,11 @@ public class FrontEndPanelManager : MonoBehaviour
 			//History is bigger than 1
 			m_CurrentIndex--;
 			
-			
+			if (LeavingPanel != null && LeavingPanel != GoingToPanel && LeavingPanel != m_History[m_CurrentIndex] && LeavingPanel.gameObject.active)
+			{
+				LeavingPanel.SendMessage("OnOutroComplete", SendMessageOptions.DontRequireReceiver);
+				LeavingPanel.gameObject.SetActiveRecursively(false);
+			}
 			LeavingPanel = GoingToPanel; //The leaving panel is the one we were just on!
 			if (LeavingPanel != null)
 			{

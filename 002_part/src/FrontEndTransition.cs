@@ -76,11 +76,14 @@ public class FrontEndTransition : ScriptableObject
 				Animations[(int) animType] = (RotationAnim)ScriptableObject.CreateInstance(typeof(RotationAnim));
 				Animations[(int) animType].isBaseAnim = false;
 				break;
+			case AnimTypes.ScaleAnim:
+				Animations[(int) animType] = (ScaleAnim)ScriptableObject.CreateInstance(typeof(ScaleAnim));
+				Animations[(int) animType].isBaseAnim = false;
+				break;
 			case AnimTypes.ColorAnim:
 				Animations[(int) animType] = (ColorAnim)ScriptableObject.CreateInstance(typeof(ColorAnim));
 				Animations[(int) animType].isBaseAnim = false;
 				break;			
-			// ScaleAnim has no case, so adding it leaves the slot unchanged.
 			default:
 				break;
 			}
@@ -103,7 +106,10 @@ public class FrontEndTransition : ScriptableObject
 		// copy the animation in this component
 		FrontEndTransition copy = (FrontEndTransition)ScriptableObject.CreateInstance(typeof(FrontEndTransition));
 		// Each animation is instantiated as a separate object, so editing the copy leaves the
-		// source animations unchanged.
+		// source animations unchanged. A transition with no animations gives an empty copy.
+		if(Animations == null) {
+			return copy;
+		}
 		copy.Animations = new BaseAnim[Animations.Length];
 		for(int i = 0; i < Animations.Length; ++i) {
 			if(Animations[i] != null) {

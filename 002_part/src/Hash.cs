@@ -27,10 +27,11 @@ public class Hash
 	
 	public static Hash MakeHash(string name, Hash uParentHashValue)
 	{
-		// If this string has already been encountered, the hash will exist in the map
-		if (m_Map.ContainsKey(name))
+		// If this string has already been encountered under this parent, the hash will exist in the map
+		string key = uParentHashValue != null ? uParentHashValue.m_uHash + ":" + name : name;
+		if (m_Map.ContainsKey(key))
 		{
-			return m_Map[name];
+			return m_Map[key];
 		}
 
 		// We haven't seen the string before - need to construct the has value and 
@@ -54,7 +55,7 @@ public class Hash
 		}
 		
 		// push the name string and hash value into the map
-		m_Map[name] = hashValue;
+		m_Map[key] = hashValue;
 		
 		// return the value
 		return hashValue;

@@ -110,9 +110,14 @@ public class PlaneMesh : MonoBehaviour {
         _mesh.uv = uv;
         _mesh.triangles = tris;
         mf.sharedMesh = _mesh;
-        if (GetComponent<Collider>())
+        if (GetComponent<BoxCollider>())
         {
-            GetComponent<Collider>().bounds.Encapsulate(_mesh.bounds);
+            // Collider.bounds is a copy, so the box's own centre and size take the encapsulated quad.
+            BoxCollider box = GetComponent<BoxCollider>();
+            Bounds bounds = new Bounds(box.center, box.size);
+            bounds.Encapsulate(_mesh.bounds);
+            box.center = bounds.center;
+            box.size = bounds.size;
         }
         currentSize.x = Width;
         currentSize.y = Height;

@@ -1,5 +1,5 @@
 // Stand-in for the AdMob Android ad plug-in (an ad service, not rebuilt here): no ad is fetched;
-// each call logs what it would do, on a screen density of 1.
+// each call logs what it would do, on the screen density set here (1 unless a test sets it).
 using UnityEngine;
 
 public enum AdMobAndroidAd
@@ -12,6 +12,8 @@ public enum AdMobAndroidAd
 
 public class AdMobAndroid
 {
+	public static float screenDensity = 1.0f;
+
 	public static void init(string publisherId)
 	{
 		Debug.Log("Ads: init " + publisherId);
@@ -19,7 +21,7 @@ public class AdMobAndroid
 
 	public static float getScreenDensity()
 	{
-		return 1.0f;
+		return screenDensity;
 	}
 
 	public static void createBanner(AdMobAndroidAd type, float x, float y)
