@@ -150,11 +150,7 @@ public class FrontEndPanelManager : MonoBehaviour
 	{
 		// GoingToPanel, not ActivePanel, is the panel being left, so navigating mid-transition
 		// still leaves the right panel; one still leaving from before is hidden now.
-		if (LeavingPanel != null && LeavingPanel != GoingToPanel && LeavingPanel != panel && LeavingPanel.gameObject.active)
-		{
-			LeavingPanel.SendMessage("OnOutroComplete", SendMessageOptions.DontRequireReceiver);
-			LeavingPanel.gameObject.SetActiveRecursively(false);
-		}
+		finishLeaving(panel);
 		LeavingPanel = GoingToPanel; //The leaving panel is the one we were just on!
 		if (LeavingPanel != null)
 		{
@@ -206,11 +202,7 @@ public class FrontEndPanelManager : MonoBehaviour
 			//History is bigger than 1
 			m_CurrentIndex--;
 			
-			if (LeavingPanel != null && LeavingPanel != GoingToPanel && LeavingPanel != m_History[m_CurrentIndex] && LeavingPanel.gameObject.active)
-			{
-				LeavingPanel.SendMessage("OnOutroComplete", SendMessageOptions.DontRequireReceiver);
-				LeavingPanel.gameObject.SetActiveRecursively(false);
-			}
+			finishLeaving(m_History[m_CurrentIndex]);
 			LeavingPanel = GoingToPanel; //The leaving panel is the one we were just on!
 			if (LeavingPanel != null)
 			{
@@ -232,6 +224,19 @@ public class FrontEndPanelManager : MonoBehaviour
 			{
 				AudioSource.PlayClipAtPoint(panelChangeSound, panelCameras[0].transform.position);
 			}
+		}
+	}
+	
+	/// <summary>
+	/// A panel still leaving from an earlier move is hidden at once, unless the next move goes to it
+	/// or it is the panel about to leave.
+	/// </summary>
+	private void finishLeaving(FrontEndPanel target)
+	{
+		if (LeavingPanel != null && LeavingPanel != GoingToPanel && LeavingPanel != target && LeavingPanel.gameObject.active)
+		{
+			LeavingPanel.SendMessage("OnOutroComplete", SendMessageOptions.DontRequireReceiver);
+			LeavingPanel.gameObject.SetActiveRecursively(false);
 		}
 	}
 	
