@@ -101,7 +101,7 @@ public class BasketBall_Script : Entity
 				// a sideways push.
 				lookat = Vector3.Cross(cross, lookat);
 				lookat.Normalize();
-				lookat *= angle / 3.1415927f * 40f;
+				lookat *= angle / Mathf.PI * 40f;
 				rigidbody.AddForce(lookat,ForceMode.Acceleration);
 			}
 		}
@@ -348,8 +348,8 @@ public class BasketBall_Script : Entity
 		Vector3 pos, dir, impulseDir;
 		impulseDir = new Vector3();
 		
-		float collisionVolume = 1f;
-		velocity = getVelocity(out collisionVolume);
+		float throwVolume = 1f;
+		velocity = getVelocity(out throwVolume);
 		
 		angle = Mathf.Atan2(v.x, v.y);
 		
@@ -381,7 +381,7 @@ public class BasketBall_Script : Entity
 		
 		if(throwSound != null)
 		{
-			AudioSource.PlayClipAtPoint(throwSound, transform.position, collisionVolume);
+			AudioSource.PlayClipAtPoint(throwSound, transform.position, throwVolume);
 		}
 	
 		m_bThrown = true;
@@ -396,8 +396,8 @@ public class BasketBall_Script : Entity
 		Vector3 pos, dir, impulseDir;
 		impulseDir = new Vector3();
 		
-		float collisionVolume = 1f;
-		velocity = getVelocity(out collisionVolume);
+		float throwVolume = 1f;
+		velocity = getVelocity(out throwVolume);
 		
 		angle = Mathf.Atan2(v.x, v.y);
 		
@@ -450,7 +450,7 @@ public class BasketBall_Script : Entity
 		
 		if(throwSound != null)
 		{
-			AudioSource.PlayClipAtPoint(throwSound, transform.position, collisionVolume);
+			AudioSource.PlayClipAtPoint(throwSound, transform.position, throwVolume);
 		}
 	
 		m_bThrown = true;

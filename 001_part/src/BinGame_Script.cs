@@ -225,18 +225,18 @@ public class BinGame_Script : BaseGameScript
 			}
 			return newBall;
 		}
-		int nCount  = lastBallIndex;
+		int nIndex  = lastBallIndex;
 		for(int loop=0;loop < balls.Length ; loop++)
 		{
-			if(balls[nCount].active == false)
+			if(balls[nIndex].active == false)
 			{
-				lastBallIndex = nCount;
-				return balls[nCount];
+				lastBallIndex = nIndex;
+				return balls[nIndex];
 			}
-			nCount++;
-			if(nCount >= balls.Length)
+			nIndex++;
+			if(nIndex >= balls.Length)
 			{
-				nCount = 0;
+				nIndex = 0;
 			}
 		}
 		return null;

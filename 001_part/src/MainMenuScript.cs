@@ -56,7 +56,7 @@ public class MainMenuScript : MonoBehaviour
         item.gotoPanel("OptionsMenu");
     }
 
-    void OnRate(FrontEndItem otem)
+    void OnRate(FrontEndItem item)
     {
         // The trial and full builds link to separate store pages.
         if (Globals.trialVersion)
@@ -69,11 +69,11 @@ public class MainMenuScript : MonoBehaviour
         }
     }
 
-    void OnQuit(FrontEndItem obj)
+    void OnQuit(FrontEndItem item)
     {
     }
 
-    void OnTestPress(FrontEndItem obj)
+    void OnTestPress(FrontEndItem item)
     {
     }
 

@@ -27,7 +27,7 @@ public class ProfileSelectScript : MonoBehaviour
 	void Start () {
         foreach(UserProfile profile in UserProfile.profiles)
         {
-            getProfileName(profile);
+            showProfileName(profile);
         }
 	}
 
@@ -38,7 +38,7 @@ public class ProfileSelectScript : MonoBehaviour
         if (keyboard != null)
         {
             UserProfile.current.name = keyboard.text;
-            getProfileName(UserProfile.current);
+            showProfileName(UserProfile.current);
             if (keyboard.done)
             {
                 // The profile counts as taken only once typing is done, and it is saved before
@@ -54,7 +54,7 @@ public class ProfileSelectScript : MonoBehaviour
         }
     }
 
-    void getProfileName(UserProfile profile)
+    void showProfileName(UserProfile profile)
     {
         // profile.id doubles as the index into profileNames; ids outside the array are skipped.
         if (profileNames != null && profile.id < profileNames.Length)

@@ -275,15 +275,13 @@ public class ScoreMenusScript : MonoBehaviour
 			}
 			
 			
-			float timeTrial =score.ShotsTaken / divisor;
+			float shotsRatio =score.ShotsTaken / divisor;
 			
-			if(timeTrial > 1.0f)
+			if(shotsRatio > 1.0f)
 			{
-				timeTrial = 1.0f;
+				shotsRatio = 1.0f;
 			}
-			float ratingValue = 0f;
-			
-			ratingValue = ((score.getPercentage() * timeTrial) / 10f);
+			float ratingValue = (score.getPercentage() * shotsRatio) / 10f;
 			
 			// Clamped to 0..9 so it stays inside the Ratings array even at 100% accuracy.
 			int rating = Mathf.Clamp((int)ratingValue,0,9);

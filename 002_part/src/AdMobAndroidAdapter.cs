@@ -7,19 +7,19 @@ public class AdMobAndroidAdapter : MonoBehaviour {
 	void Start () {
 		 
 		AdMobAndroid.init( adMobPubliserId );
-        float budderPixel = AdMobAndroid.getScreenDensity();
+        float density = AdMobAndroid.getScreenDensity();
 
         
         if (isTablet())
         {
             // Centres the banner: half its 300 width, scaled by screen density, is taken from the
             // screen midpoint.
-            AdMobAndroid.createBanner(AdMobAndroidAd.tablet300x250, Screen.width / 2 - 150 * budderPixel, 0);
+            AdMobAndroid.createBanner(AdMobAndroidAd.tablet300x250, Screen.width / 2 - 150 * density, 0);
             
         }
         else
         {
-            AdMobAndroid.createBanner(AdMobAndroidAd.phone320x50, Screen.width / 2 - 160 * budderPixel, 0);
+            AdMobAndroid.createBanner(AdMobAndroidAd.phone320x50, Screen.width / 2 - 160 * density, 0);
             
         }
     }

@@ -42,15 +42,15 @@ public class ColorAnim : BaseAnim
         Color interp = Color.Lerp(From, To, m_fInterp);
 		if( renderers != null )
 		{
-			int count = 0 ;
+			int index = 0 ;
 			foreach( MeshRenderer renderer in renderers )
 			{
 				if( renderer.material != null )
 				{
-                    // count follows the renderer order captured in Initialise.
-                    renderer.material.color = interp * colors[count];
+                    // index follows the renderer order captured in Initialise.
+                    renderer.material.color = interp * colors[index];
 				}
-				count ++ ;				
+				index ++ ;				
 			}
 		}
 	}
