@@ -39,8 +39,8 @@ public class BinScript : Entity
 			
 			// The countdown is split into three equal stages choosing the material, clamped to
 			// 0..2. Stage 0 is the final third, when the fire effect is turned on.
-			float diff = detonatorTime / 3.0f;
-			int nIndex = Mathf.Clamp((int)(m_fTimer / diff),0,2);
+			float fStageTime = detonatorTime / 3.0f;
+			int nIndex = Mathf.Clamp((int)(m_fTimer / fStageTime),0,2);
 			
 	
 			if(m_bArmed && stageMaterials != null)
@@ -89,10 +89,9 @@ public class BinScript : Entity
 				}
 			}
 			
-			Vector3 vertical = Vector3.forward;
 			// A bin counts as knocked over when its forward axis points less than half upward;
 			// that disarms it once. At almost zero it is also marked flat.
-			Vector3 vOrientation = transform.rotation * vertical;
+			Vector3 vOrientation = transform.rotation * Vector3.forward;
 			if(vOrientation.y < 0.5f)
 			{	
 				if(binSpawner != null && m_bArmed == true)
@@ -161,7 +160,7 @@ public class BinScript : Entity
 	public bool isDisarmed()
 	{
 		// True whenever the bin is not armed, including before it is first armed.
-		return m_bArmed == false ? true : false;
+		return m_bArmed == false;
 	}
 	
 	public void setGameOver()

@@ -548,7 +548,7 @@ public class Game_Script : BaseGameScript
 			
 			// Only Traditional rounds show the number. Other modes still add the points but
 			// display "SCORE".
-			m_TotalScore += (int)score;
+			m_TotalScore += score;
 			
 			if (m_ScoreMultiplier < 10)
 			{

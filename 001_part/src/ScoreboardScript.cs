@@ -75,9 +75,8 @@ public class ScoreboardScript : MonoBehaviour {
                 }
                 else if (Settings.GameType == Settings.GameTypes.Traditional)
                 {
-                    int total = 25; // 25 shots
-                    // Only argument {1}, the fixed 25, is shown; shots taken are not.
-                    TotalScore.text = string.Format("SHOTS {1:00}", iShotsTaken, total);
+                    // Only argument {1}, the round's fixed total, is shown; shots taken are not.
+                    TotalScore.text = string.Format("SHOTS {1:00}", iShotsTaken, Settings.shotsTraditional);
                 }
             }
             if (Minutes != null)

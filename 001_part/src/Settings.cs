@@ -88,8 +88,7 @@ public class Settings {
 
     public static ScoreTable getScoreTable()
     {
-        int index = (int)GameType;
-        return highScoreTables[index];
+        return highScoreTables[(int)GameType];
     }
 
     /// <summary>

@@ -33,8 +33,7 @@ public class FrontEndItem : MonoBehaviour
 			}
 		}
 		
-		// GetComponentsInChildren includes this object's own item, which is why Update skips c ==
-		// this.
+		// GetComponentsInChildren includes this object's own item, which Update skips.
 		m_Children = gameObject.GetComponentsInChildren<FrontEndItem>();
 	}
 	
@@ -68,11 +67,10 @@ public class FrontEndItem : MonoBehaviour
 		// update all my children first
 		if (bStillOnActivePanel && m_Children != null)
 		{
-			foreach (Component c in m_Children)
+			foreach (FrontEndItem item in m_Children)
 			{
-				if (c is FrontEndItem && c != this)
+				if (item != this)
 				{
-					FrontEndItem item = c as FrontEndItem;
 					// Only the nearest item above a descendant updates it, so each item runs once.
 					Transform p = item.transform.parent;
 					while (p != null && p.GetComponent(typeof(FrontEndItem)) == null)
@@ -87,7 +85,7 @@ public class FrontEndItem : MonoBehaviour
 			}
 		}	
 		
-		bool bOver = (hitObject == gameObject) ? true : false;
+		bool bOver = hitObject == gameObject;
 		
 		// The branches are exclusive and ordered: press, hold, release, then hover, so enter and
 		// exit only fire in frames with no mouse button activity.
@@ -227,7 +225,7 @@ public class FrontEndItem : MonoBehaviour
 		// Events on panels that are not active are dropped, including during transitions, when the
 		// manager clears ActivePanel.
 		if(eventHandlers.Length > (int) eventId && isOnActivePanel()) {
-			FrontEndEventHandler handler = (FrontEndEventHandler) eventHandlers[(int) eventId];
+			FrontEndEventHandler handler = eventHandlers[(int) eventId];
 			if(handler.Function != null && handler.Function != string.Empty) {
 				if(handler.Receiver != null) {
 					handler.Receiver.SendMessage(handler.Function, this, SendMessageOptions.DontRequireReceiver);

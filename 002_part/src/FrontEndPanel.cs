@@ -62,7 +62,7 @@ public class FrontEndPanel : FrontEndItem
 	
 	void Start() 
 	{
-		renderers = (MeshRenderer[])gameObject.GetComponentsInChildren<MeshRenderer>();
+		renderers = gameObject.GetComponentsInChildren<MeshRenderer>();
 		colors = new Color[renderers.Length];
 		for (int i=0; i<colors.Length; i++)
 		{			
@@ -76,7 +76,7 @@ public class FrontEndPanel : FrontEndItem
 		if (transform.parent != null)
 		{
 			
-			GameObject manager = (GameObject)transform.parent.gameObject;
+			GameObject manager = transform.parent.gameObject;
 			// A panel looks for its manager only on its direct parent.
 			panelManager = (FrontEndPanelManager)manager.GetComponent(typeof(FrontEndPanelManager));
 		}

@@ -252,7 +252,7 @@ public class FrontEndPanelManager : MonoBehaviour
 	public void getPanels() {
 		List<FrontEndPanel> panelList = new List<FrontEndPanel>();
 		for(int i = 0; i < transform.childCount; ++i) {
-			GameObject child = (GameObject) transform.GetChild(i).gameObject;
+			GameObject child = transform.GetChild(i).gameObject;
 			if(child.GetComponent<FrontEndPanel>() != null) {
 				panelList.Add(child.GetComponent<FrontEndPanel>());
 			}

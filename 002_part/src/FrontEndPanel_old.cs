@@ -43,7 +43,7 @@ public class FrontEndPanel_old : FrontEndItem
 		if (transform.parent != null)
 		{
 			
-			GameObject manager = (GameObject)transform.parent.gameObject;
+			GameObject manager = transform.parent.gameObject;
 			panelManager = (FrontEndPanelManager)manager.GetComponent(typeof(FrontEndPanelManager));
 		}
 		
@@ -83,8 +83,7 @@ public class FrontEndPanel_old : FrontEndItem
 	/// result is never null.
 	/// </summary>
 	public FrontEndTransition getEditAnim() {
-		FrontEndTransition anim = null;
-		anim = TransitionAnims[(int) m_EditTransitionEnum];
+		FrontEndTransition anim = TransitionAnims[(int) m_EditTransitionEnum];
 		if(anim == null) {
 			anim = (FrontEndTransition)ScriptableObject.CreateInstance(typeof(FrontEndTransition));
 			TransitionAnims[(int) m_EditTransitionEnum] = anim;					

@@ -23,9 +23,7 @@ public class PlaneMesh : MonoBehaviour {
 	/// camera rescales them.
 	/// </summary>
 	public void addMesh() {
-        MeshFilter mf = null;
-      
-        mf = (MeshFilter)gameObject.GetComponent(typeof(MeshFilter));
+        MeshFilter mf = (MeshFilter)gameObject.GetComponent(typeof(MeshFilter));
         //clean up any old mesh
         if (mf.sharedMesh != null)
         {
@@ -66,7 +64,7 @@ public class PlaneMesh : MonoBehaviour {
                 float z = Mathf.Abs(Vector3.Dot(dist, guiCamera.gameObject.transform.forward));
                 // Visible height at depth z is 2·z·tan(fov/2); fov 60 at z 10 gives about 11.5
                 // units.
-                ch = Mathf.Tan((float)Mathf.Deg2Rad * guiCamera.fov * 0.5f) * z*2;
+                ch = Mathf.Tan(Mathf.Deg2Rad * guiCamera.fov * 0.5f) * z*2;
 
             }
              // Reference pixels become world units by height alone, keeping aspect; ch 10,
